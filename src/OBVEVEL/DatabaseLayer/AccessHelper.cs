@@ -263,7 +263,7 @@ namespace DatabaseLayer
         /// <param name="CurId"></param>
         public void deleteRow(string tbName, string primaryKey, string CurId)
         {
-            string Query = "SELECT * FROM " + primaryKey + Obfuscator.Decode("&ţɶͬѯԡ") + tbName;
+            string Query = "SELECT " + primaryKey + Obfuscator.Decode("&ţɶͬѯԡ") + tbName;
             openConnect();
             OleDbDataAdapter MyAda = new OleDbDataAdapter(Query, this.MyConnection);
             OleDbCommandBuilder MyCom = new OleDbCommandBuilder(MyAda);
