@@ -19,6 +19,16 @@ namespace System.Data.OleDb
         {
         }
 
+        /// <summary>as the provider's: opening a connection that is open already is an error</summary>
+        public override void Open()
+        {
+            if (State == ConnectionState.Open)
+            {
+                throw new InvalidOperationException("The connection is open already.");
+            }
+            base.Open();
+        }
+
         private static string WithoutProvider(string connectionString)
         {
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };

@@ -125,7 +125,7 @@ namespace DatabaseLayer.Tests
         [Fact]
         public void ExecuteNonQueryThatFailsRollsBackItsEarlierStatements()
         {
-            Assert.ThrowsAny<Exception>(() => DBM.DB.ExecuteNonQuery(
+            Assert.Throws<SqliteException>(() => DBM.DB.ExecuteNonQuery(
                 "UPDATE Users SET Role = 0; INSERT INTO Users VALUES (1, 'dup', 0)"));
 
             Assert.Equal("1:ann:1 2:bob:2 3:cid:3", Sql());

@@ -285,9 +285,9 @@ namespace DatabaseLayer
         /// <returns>Число изменённых при запросе строк</returns>
         public int ExecuteNonQuery(string sql, params OleDbParameter[] sql_params)
         {
+            openConnect();
             OleDbCommand OleDbAccount = new OleDbCommand(sql, this.MyConnection);
             OleDbAccount.Parameters.AddRange(sql_params);
-            OleDbAccount.Connection.Open();
             OleDbAccount.Transaction = OleDbAccount.Connection.BeginTransaction();
 
             try
