@@ -104,9 +104,8 @@ namespace DatabaseLayer
         /// <returns>дата сет соответствующий запросу</returns>
         public DataSet GetDataSet(string query)
         {
-            string q = query;
             openConnect();
-            OleDbDataAdapter MyAda = new OleDbDataAdapter(q, this.MyConnection);
+            OleDbDataAdapter MyAda = new OleDbDataAdapter(query, this.MyConnection);
             OleDbCommandBuilder MyCom = new OleDbCommandBuilder(MyAda);
             DataSet DS = new DataSet();
             MyAda.Fill(DS);
@@ -122,9 +121,8 @@ namespace DatabaseLayer
         /// <returns>таблица соответствующая запросу</returns>
         public DataTable GetDataTable(string query)
         {
-            string q = query;
             openConnect();
-            OleDbDataAdapter MyAda = new OleDbDataAdapter(q, this.MyConnection);
+            OleDbDataAdapter MyAda = new OleDbDataAdapter(query, this.MyConnection);
             OleDbCommandBuilder MyCom = new OleDbCommandBuilder(MyAda);
             DataSet DS = new DataSet();
             MyAda.Fill(DS);
