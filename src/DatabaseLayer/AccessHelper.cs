@@ -136,14 +136,14 @@ namespace DatabaseLayer
         /// если запрос не верен или отсутствует соединение с бд криш
         /// в елемент карри передаётся id записи
         /// </summary>
-        /// <param name="TableName"></param>
-        /// <param name="v"></param>
+        /// <param name="columnName"></param>
+        /// <param name="tableName"></param>
         /// <param name="primaryKey"></param>
         /// <param name="curId"></param>
         /// <returns>значение колонки для найденной записи</returns>
-        public string GetDataColum(string TableName, string v, string primaryKey, string curId)
+        public string GetDataColum(string columnName, string tableName, string primaryKey, string curId)
         {
-            string query = "SELECT " + TableName + "," + primaryKey + Obfuscator.Decode("&ţɶͬѯԡ") + v;
+            string query = "SELECT " + columnName + "," + primaryKey + Obfuscator.Decode("&ţɶͬѯԡ") + tableName;
             openConnect();
             OleDbDataAdapter MyAda = new OleDbDataAdapter(query, this.MyConnection);
             OleDbCommandBuilder MyCom = new OleDbCommandBuilder(MyAda);
@@ -154,7 +154,7 @@ namespace DatabaseLayer
             DataTable DT = DS.Tables[0];
 
             DataRow DR = DT.Rows.Find(curId);//получение изменяемой строки
-            return (DR != null) ? DR[TableName].ToString() : "";
+            return (DR != null) ? DR[columnName].ToString() : "";
         }
 
         /// <summary>
@@ -164,21 +164,21 @@ namespace DatabaseLayer
         /// </summary>
         /// <param name="TargetUpdate"></param>
         /// <param name="NewValue"></param>
-        /// <param name="v"></param>
+        /// <param name="tableName"></param>
         /// <param name="primaryKey"></param>
         /// <param name="curId"></param>
-        public void UpdateColum(string TargetUpdate, string NewValue, string v, string primaryKey, string curId)
+        public void UpdateColum(string TargetUpdate, string NewValue, string tableName, string primaryKey, string curId)
         {
-            string query = "SELECT " + primaryKey + "," + TargetUpdate + Obfuscator.Decode("&ţɶͬѯԡ") + v;
+            string query = "SELECT " + primaryKey + "," + TargetUpdate + Obfuscator.Decode("&ţɶͬѯԡ") + tableName;
             openConnect();
             OleDbDataAdapter MyAda = new OleDbDataAdapter(query, this.MyConnection);
             OleDbCommandBuilder MyCom = new OleDbCommandBuilder(MyAda);
             DataSet myDataSet = new DataSet();
             MyAda.MissingSchemaAction = MissingSchemaAction.AddWithKey;
-            MyAda.Fill(myDataSet, v);
-            DataRow dataRow = myDataSet.Tables[v].Rows.Find(curId);//получение изменяемой строки
+            MyAda.Fill(myDataSet, tableName);
+            DataRow dataRow = myDataSet.Tables[tableName].Rows.Find(curId);//получение изменяемой строки
             dataRow[TargetUpdate] = NewValue;
-            MyAda.Update(myDataSet, v);
+            MyAda.Update(myDataSet, tableName);
             closeConnect();
         }
 
@@ -188,9 +188,9 @@ namespace DatabaseLayer
         /// </summary>
         /// <param name="Targets"></param>
         /// <param name="Values"></param>
-        /// <param name="v"></param>
+        /// <param name="tableName"></param>
         /// <param name="primaryKey"></param>
-        public void AddRow(string[] Targets, string[] Values, string v, string primaryKey)
+        public void AddRow(string[] Targets, string[] Values, string tableName, string primaryKey)
         {
 
             string q = "";
@@ -198,21 +198,21 @@ namespace DatabaseLayer
             {
                 q = item + "," + q;
             }
-            string Query = "SELECT " + q + "" + primaryKey + Obfuscator.Decode("&ţɶͬѯԡ") + v;
+            string Query = "SELECT " + q + "" + primaryKey + Obfuscator.Decode("&ţɶͬѯԡ") + tableName;
             openConnect();
             OleDbDataAdapter MyAda = new OleDbDataAdapter(Query, this.MyConnection);
             OleDbCommandBuilder MyCom = new OleDbCommandBuilder(MyAda);
             DataSet myDataSet = new DataSet();
-            MyAda.Fill(myDataSet, v);
-            DataRow DR = myDataSet.Tables[v].NewRow();
+            MyAda.Fill(myDataSet, tableName);
+            DataRow DR = myDataSet.Tables[tableName].NewRow();
             for (int i = 0; i < Targets.Length; i++)
             {
                 string target = Targets[i].ToString();
                 DR[target] = Values[i].ToString();
             }
 
-            myDataSet.Tables[v].Rows.Add(DR);
-            MyAda.Update(myDataSet, v);
+            myDataSet.Tables[tableName].Rows.Add(DR);
+            MyAda.Update(myDataSet, tableName);
             closeConnect();
 
         }
@@ -223,31 +223,31 @@ namespace DatabaseLayer
         /// </summary>
         /// <param name="Targets"></param>
         /// <param name="Values"></param>
-        /// <param name="v"></param>
+        /// <param name="tableName"></param>
         /// <param name="primaryKey"></param>
         /// <param name="CurId"></param>
-        public void updateRow(string[] Targets, string[] Values, string v, string primaryKey, string CurId)
+        public void updateRow(string[] Targets, string[] Values, string tableName, string primaryKey, string CurId)
         {
             string q = "";
             foreach (var item in Targets)
             {
                 q = item + "," + q;
             }
-            string Query = "SELECT " + q + "" + primaryKey + Obfuscator.Decode("&ţɶͬѯԡ") + v;
+            string Query = "SELECT " + q + "" + primaryKey + Obfuscator.Decode("&ţɶͬѯԡ") + tableName;
             openConnect();
             OleDbDataAdapter MyAda = new OleDbDataAdapter(Query, this.MyConnection);
             OleDbCommandBuilder MyCom = new OleDbCommandBuilder(MyAda);
             DataSet myDataSet = new DataSet();
             MyAda.MissingSchemaAction = MissingSchemaAction.AddWithKey;
-            MyAda.Fill(myDataSet, v);
+            MyAda.Fill(myDataSet, tableName);
             //получение изменяемой строки
-            DataRow DR = myDataSet.Tables[v].Rows.Find(CurId);
+            DataRow DR = myDataSet.Tables[tableName].Rows.Find(CurId);
             for (int i = 0; i < Targets.Length; i++)
             {
                 string target = Targets[i].ToString();
                 DR[target] = Values[i].ToString();
             }
-            MyAda.Update(myDataSet, v);
+            MyAda.Update(myDataSet, tableName);
             closeConnect();
 
         }
@@ -284,24 +284,24 @@ namespace DatabaseLayer
         public int ExecuteNonQuery(string sql, params OleDbParameter[] sql_params)
         {
             openConnect();
-            OleDbCommand OleDbAccount = new OleDbCommand(sql, this.MyConnection);
-            OleDbAccount.Parameters.AddRange(sql_params);
-            OleDbAccount.Transaction = OleDbAccount.Connection.BeginTransaction();
+            OleDbCommand command = new OleDbCommand(sql, this.MyConnection);
+            command.Parameters.AddRange(sql_params);
+            command.Transaction = command.Connection.BeginTransaction();
 
             try
             {
-                int n = OleDbAccount.ExecuteNonQuery();
-                OleDbAccount.Transaction.Commit();
+                int n = command.ExecuteNonQuery();
+                command.Transaction.Commit();
                 return n;
             }
             catch (Exception)
             {
-                OleDbAccount.Transaction.Rollback();
+                command.Transaction.Rollback();
                 throw;
             }
             finally
             {
-                OleDbAccount.Connection.Close();
+                command.Connection.Close();
             }
 
 
