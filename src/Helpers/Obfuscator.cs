@@ -7,15 +7,15 @@ public class Obfuscator
     public static string Decode(String arg)
     {
         int len = arg.Length;
-        char[] _onstack = new char[len];
-        for (int i = 0; i < _onstack.Length; ++i)
+        char[] decoded = new char[len];
+        for (int i = 0; i < decoded.Length; ++i)
         {
-            char __s = arg[i];
-            byte s12 = (byte)(__s ^ (len - i));
-            byte s34 = (byte)((__s >> 8) ^ i);
-            _onstack[i] = (char)((s34 << 8) | s12);
+            char encoded = arg[i];
+            byte low = (byte)(encoded ^ (len - i));
+            byte high = (byte)((encoded >> 8) ^ i);
+            decoded[i] = (char)((high << 8) | low);
         }
 
-        return String.Intern(new string(_onstack));
+        return String.Intern(new string(decoded));
     }
 }
